@@ -2,6 +2,12 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using UnityEngine.UI;
 
+/// <summary>
+/// Popup callbacks: close with no result, confirm with the player's answer.
+/// </summary>
+public delegate void OnPopupClose();
+public delegate void OnPopupConfirm(bool confirm);
+
 public class BasePopup {
 	/// <summary>
 	/// Global flag shared by every popup type; ClosePopup clears it only when the popup it closes

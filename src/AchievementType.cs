@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of progress that achievements count.
+/// </summary>
+public enum AchievementType
+{
+    ToppleDomino,
+    CollectSkin,
+    GetDomino
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Why a stage run ended.
+/// </summary>
+public enum ResultCategory
+{
+    InstallFail
+}
