@@ -18,12 +18,14 @@ public static partial class Scenes
         m._playBallCamera = cam.AddComponent<Camera>();
         cam.AddComponent<PlayBallCameraFollow>();
         cam.AddComponent<ColorCorrectionCurves>();
+        cam.AddComponent<ScreenCapture>();
 
         var canvas = Make("PlayCanvas");
         m._warningBg = AddImage("WarningBackground", canvas, false).gameObject;
         m._playPanel = Make("PlayPanel", canvas);
         m._emblemCountText = AddText("EmblemCount", m._playPanel, "0");
-        m._undoButtonAnimator = AddButton("UndoButton", m._playPanel, null).gameObject.AddComponent<Animator>();
+        m._undoButtonAnimator = AddImage("UndoButton", m._playPanel).gameObject.AddComponent<Animator>();
+        m._undoButtonAnimator.gameObject.AddComponent<AnimatedButton>();
 
         // Dominoes stand above the "too low" line (PathBaseHeight * 0.9 + _dominoHeight = 1.4).
         var dominos = Make("Dominos");
