@@ -20,8 +20,9 @@ public static partial class Scenes
         {
             var tab = AddPageTab("GroupTab" + (i + 1), tabs, tabGroup, i + 1, m.SelectStageGroup);
             AddText("Text", tab.gameObject, (i + 1).ToString());
-            AddImage("UnLockImage", tab.gameObject);
-            AddImage("LockedImage", tab.gameObject);
+            // both lock images start hidden: DrawStageGroup shows at most one of them
+            AddImage("UnLockImage", tab.gameObject, false);
+            AddImage("LockedImage", tab.gameObject, false);
             m._stageGroups[i] = tab;
         }
 
