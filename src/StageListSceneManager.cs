@@ -240,6 +240,8 @@ public class StageListSceneManager : MonoBehaviour
             if (Singleton<GameController>.Instance.GetTotalStarCount() >= requiredStarCount)
             {
                 _unLockButton.SetActive(true);
+                // ClickUnlockButton disabled it against double taps; the next group's unlock needs it again.
+                _unLockButton.GetComponent<Button>().interactable = true;
                 _requiredMoreStar.SetActive(false);
                 _enoughStar.SetActive(true);
                 _lockedDominos.SetActive(true);
