@@ -143,7 +143,12 @@ public static class EngineHost
 
     public static void Hit(GameObject go, GameObject other) { go.SendMessage("OnCollisionEnter", new Collision(other)); }
     public static void Leave(GameObject go, GameObject other) { go.SendMessage("OnCollisionExit", new Collision(other)); }
-    public static void Enter(GameObject go, GameObject other) { go.SendMessage("OnTriggerEnter", other.GetComponent<Collider>()); }
+    // The engine reports no trigger on a disabled collider.
+    public static void Enter(GameObject go, GameObject other)
+    {
+        var c = go.GetComponent<Collider>();
+        if (c == null || c.enabled) go.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+    }
 
     public static void RegisterScene(string name, Action build) { _scenes[name] = build; }
 
