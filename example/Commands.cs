@@ -15,8 +15,16 @@ public static class Commands
         string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
         int scenes = EngineHost.LoadedScenes.Count;
-        Do(w);
-        EngineHost.Run(StepSeconds);
+        try
+        {
+            Do(w);
+            EngineHost.Run(StepSeconds);
+        }
+        catch (Exception e)
+        {
+            // Unity logs a script's exception and plays on; so does the host.
+            Console.WriteLine(e.GetBaseException().GetType().Name + ": " + e.GetBaseException().Message);
+        }
         for (int i = scenes; i < EngineHost.LoadedScenes.Count; i++)
             Console.WriteLine("Scene: " + EngineHost.LoadedScenes[i]);
     }

@@ -90,6 +90,15 @@ public static partial class Scenes
         return t;
     }
 
+    /// <summary>A popup: its component, a hidden background and the window (goPopup) that holds its texts and buttons.</summary>
+    public static T AddPopup<T>(string name, string window, GameObject parent) where T : BasePopup<T>
+    {
+        var p = Make(name, parent).AddComponent<T>();
+        p.goPopupBG = AddImage(name + "BG", p.gameObject, false).gameObject;
+        p.goPopup = Make(window, p.gameObject);
+        return p;
+    }
+
     public static Animator AddAnimator(string name, GameObject parent)
     {
         return Make(name, parent).AddComponent<Animator>();

@@ -87,9 +87,7 @@ public static partial class Scenes
         Animator anim = null;
         anim = AddButton("Domino", canvas, () => m.OnDominoPressed(anim)).gameObject.AddComponent<Animator>();
 
-        var ads = Make("RemoveAdsPanel", canvas).AddComponent<RemoveAdsPanel>();
-        ads.goPopupBG = AddImage("RemoveAdsBG", ads.gameObject, false).gameObject;
-        ads.goPopup = Make("RemoveAdsPopup", ads.gameObject);
+        var ads = AddPopup<RemoveAdsPanel>("RemoveAdsPanel", "RemoveAdsPopup", canvas);
         AddText("RemoveAdsText", ads.goPopup, "REMOVE ADS?");
         AddButton("BuyRemoveAdsButton", ads.goPopup, ads.OnBuyPressed);
         AddButton("CloseRemoveAdsButton", ads.goPopup, ads.OnClosePressed);

@@ -79,17 +79,13 @@ public static partial class Scenes
         mc.gameObject.AddComponent<Image>();
         mc.gameObject.AddComponent<Button>().onClick.AddListener(mc.OnPressed);
 
-        var confirm = Make("ConfirmPopup", canvas).AddComponent<ConfirmPopup>();
-        confirm.goPopupBG = AddImage("ConfirmPopupBG", confirm.gameObject, false).gameObject;
-        confirm.goPopup = Make("ConfirmPopupWindow", confirm.gameObject);
+        var confirm = AddPopup<ConfirmPopup>("ConfirmPopup", "ConfirmPopupWindow", canvas);
         confirm.txtTitle = AddText("ConfirmTitle", confirm.goPopup, "");
         confirm.txtMsg = AddText("ConfirmMessage", confirm.goPopup, "");
         AddButton("ConfirmButton", confirm.goPopup, confirm.OnConfirmPressed);
         AddButton("ConfirmCloseButton", confirm.goPopup, confirm.OnClosePressed);
 
-        var exit = Make("ExitPopup", canvas).AddComponent<ExitPopup>();
-        exit.goPopupBG = AddImage("ExitPopupBG", exit.gameObject, false).gameObject;
-        exit.goPopup = Make("ExitPopupWindow", exit.gameObject);
+        var exit = AddPopup<ExitPopup>("ExitPopup", "ExitPopupWindow", canvas);
         AddText("ExitMessage", exit.goPopup, "LEAVE THIS STAGE?");
         AddButton("ExitConfirmButton", exit.goPopup, exit.OnConfirmPressed);
         AddButton("ExitCloseButton", exit.goPopup, exit.OnClosePressed);
