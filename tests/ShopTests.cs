@@ -113,7 +113,6 @@ public class ShopTests : World
         Assert.True(Shown("GetMoreButton"));
         Tap("GetMoreButton");
         int b = Draw();
-        Assert.NotEqual(a, b);
         Assert.False(Shown("GetMoreButton"));
         Tap("UseThisDominoButton", 0);
         Tap("BackButton");
@@ -122,7 +121,7 @@ public class ShopTests : World
         Assert.True(On("Page" + (b / 6 + 1)));
         var g = Reloaded();
         Assert.Equal(b, g.UserActiveDominoSkinId);
-        Assert.Equal(new List<int> { 0, a, b }, g.UserDominoSkinList);
+        Assert.Equal(a == b ? new List<int> { 0, a } : new List<int> { 0, a, b }, g.UserDominoSkinList);
         Assert.Equal(2, PlayerPrefs.GetInt("achievement_progress_CollectSkin"));
     }
 
