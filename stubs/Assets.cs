@@ -156,6 +156,4 @@ public static class PlayerPrefs
     public static void SetInt(string key, int value) { Set(key, value); }
     public static void SetFloat(string key, float value) { Set(key, value); }
     public static void SetString(string key, string value) { Set(key, value); }
-    public static bool HasKey(string key) { return Data.ContainsKey(key); }
-    public static void DeleteAll() { Data.Clear(); Save(); }
 }

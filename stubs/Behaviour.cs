@@ -63,7 +63,6 @@ public class MonoBehaviour : Behaviour
         World.Step(c);
         return c;
     }
-    public void StopCoroutine(Coroutine routine) { if (routine != null) World.End(routine); }
     public void StopAllCoroutines() { World.StopAll(this); }
 }
 

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         protected void Remove(Delegate call) { _calls.Remove(call); }
         // A copy, so listeners may add or remove listeners while being called.
         protected Delegate[] Calls() { return _calls.ToArray(); }
-        public void RemoveAllListeners() { _calls.Clear(); }
     }
 
     [Serializable]
