@@ -19,5 +19,7 @@ static class Program
         Commands.Run("wait 0.5");
         string line;
         while ((line = Console.ReadLine()) != null) Commands.Run(line);
+        // Unity writes the player prefs when the application quits.
+        PlayerPrefs.Save();
     }
 }

@@ -55,6 +55,7 @@ public class SocialManager : Singleton<SocialManager>
     {
         int progress = GetProgress(type) + count;
         PlayerPrefs.SetInt(KEY_PROGRESS + type.ToString(), progress);
+        PlayerPrefs.Save();
 
         foreach (AchievementData achievement in _achievements)
         {

@@ -107,7 +107,7 @@ public static class Resources
     }
 }
 
-// Kept in one file under Application.persistentDataPath, written on every change.
+// Kept in memory and written to one file under Application.persistentDataPath by Save (the host saves at quit).
 public static class PlayerPrefs
 {
     static Dictionary<string, object> _data;
@@ -148,7 +148,7 @@ public static class PlayerPrefs
         object v;
         return Data.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
     }
-    static void Set(string key, object value) { Data[key] = value; Save(); }
+    static void Set(string key, object value) { Data[key] = value; }
 
     public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
     public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
