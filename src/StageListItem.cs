@@ -61,11 +61,6 @@ public class StageListItem : MonoBehaviour, IPointerClickHandler
             return;
         }
 
-        // A double tap chooses the stage first, whichever handler saw the tap first.
-        if (StageToggle != null && !StageToggle.isOn)
-        {
-            StageToggle.isOn = true;
-        }
         DoubleClickedEvent.Invoke(_stageIdx, true);
     }
 

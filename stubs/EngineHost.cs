@@ -100,11 +100,15 @@ public static class EngineHost
     public static void PointerUp(GameObject go) { Send<IPointerUpHandler>(go, h => h.OnPointerUp(Pointer(1))); }
     public static void Click(GameObject go, int clickCount = 1) { Send<IPointerClickHandler>(go, h => h.OnPointerClick(Pointer(clickCount))); }
 
+    // A double tap is two taps, the second with click count 2, as the event system reports them.
     public static void Tap(GameObject go, int clickCount = 1)
     {
-        PointerDown(go);
-        PointerUp(go);
-        Click(go, clickCount);
+        for (int n = 1; n <= clickCount; n++)
+        {
+            PointerDown(go);
+            PointerUp(go);
+            Click(go, n);
+        }
     }
 
     public static void Drag(GameObject go, Vector2 delta)
