@@ -9,7 +9,7 @@ static class Program
     {
         string dir = Environment.GetEnvironmentVariable("DOMINO_SAVE_DIR");
         if (string.IsNullOrEmpty(dir))
-            dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DominoCity");
+            dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DominoPuzzle");
         Directory.CreateDirectory(dir);
         EngineHost.PersistentDataPath = dir;
         EngineHost.Reset();

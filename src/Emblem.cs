@@ -64,5 +64,6 @@ public class Emblem : MonoBehaviour
         _animator.SetTrigger("UnCollect");
 		// Must mirror the increment in Collect so the count stays balanced.
 		_playSceneManager.CollectedEmblemCnt--;
+		_playSceneManager.SetEmblemCount();
     }
 }

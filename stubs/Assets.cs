@@ -10,7 +10,7 @@ public class TextAsset : Object { public string text { get; internal set; } }
 public class Sprite : Object { }
 public class AudioClip : Object { }
 
-public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+public enum TextureFormat { RGB24 = 3 }
 
 public class Texture : Object
 {

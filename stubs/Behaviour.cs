@@ -55,7 +55,7 @@ public class MonoBehaviour : Behaviour
     {
         if (_destroyed || !gameObject.activeInHierarchy)
         {
-            Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+            Debug.LogError("No coroutine runs on '" + name + "': its object is inactive.");
             return null;
         }
         var c = new Coroutine { _owner = this, _e = routine };

@@ -30,7 +30,6 @@ public class Renderer : Component
     public Material material
     {
         get { if (_material == null) _material = new Material { name = name }; return _material; }
-        set { _material = value; }
     }
     internal override void Copied() { if (_material != null) _material = _material.Copy(); }
 }
@@ -42,9 +41,7 @@ public class Camera : Behaviour { }
 [Flags]
 public enum RigidbodyConstraints
 {
-    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-    FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-    FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    None = 0, FreezeAll = 126
 }
 
 public class Rigidbody : Component
@@ -65,8 +62,8 @@ public class Collision
         gameObject = other;
         collider = other.GetComponent<Collider>();
     }
-    public GameObject gameObject { get; private set; }
-    public Collider collider { get; private set; }
+    public GameObject gameObject { get; }
+    public Collider collider { get; }
 }
 
 public struct LayerMask

@@ -7,8 +7,8 @@ namespace DG.Tweening;
 public delegate void TweenCallback();
 
 // Accepted; every tween runs linearly.
-public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutBack }
-public enum LoopType { Restart, Yoyo, Incremental }
+public enum Ease { Linear }
+public enum LoopType { Restart, Yoyo }
 
 public class Tweener
 {

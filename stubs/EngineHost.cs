@@ -190,7 +190,7 @@ public static class Time
     public static int frameCount { get; internal set; }
 }
 
-public enum KeyCode { None = 0, Escape = 27 }
+public enum KeyCode { Escape = 27 }
 
 public static class Input
 {

@@ -37,7 +37,7 @@ public class Object
     // Clones a GameObject hierarchy, components copied shallowly (for a component, returns its copy).
     public static T Instantiate<T>(T original) where T : Object
     {
-        if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+        if (Dead(original)) throw new ArgumentException("Instantiate was given no object: it is null or destroyed.");
         var comp = original as Component;
         var go = comp != null ? comp.gameObject : (GameObject)(Object)original;
         var copy = go.CloneTree(null);
@@ -60,7 +60,6 @@ public sealed class GameObject : Object
     internal List<Component> _comps = new List<Component>();
     internal bool _active = true, _asset, _keep, _dying;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name, params Type[] components)
     {
         this.name = name;
@@ -80,7 +79,6 @@ public sealed class GameObject : Object
     }
 
     public Transform transform { get { return (Transform)_comps[0]; } }
-    public GameObject gameObject { get { return this; } }
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public bool activeSelf { get { return _active; } }
@@ -193,12 +191,10 @@ public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
     public Transform transform { get { return gameObject.transform; } }
-    public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-    public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+    public override string name { get { return gameObject.name; } }
+    public string tag { get { return gameObject.tag; } }
     public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-    public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-    public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 
     internal Component CloneFor(GameObject g)
     {
@@ -227,7 +223,7 @@ public class Transform : Component, IEnumerable
     public Quaternion rotation { get { return Quaternion.Euler(_euler); } set { eulerAngles = value.eulerAngles; } }
     public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
     public Vector3 localScale { get { return _scale; } set { _scale = value; } }
-    public Transform parent { get { return _parent; } set { SetParent(value); } }
+    public Transform parent { get { return _parent; } }
     public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
     // Direct child by name.

@@ -5,14 +5,12 @@ public class SupersonicError
 {
     readonly string _description;
     public SupersonicError(string description) { _description = description; }
-    public string getDescription() { return _description; }
 }
 
 public class SupersonicPlacement
 {
     readonly string _name;
     public SupersonicPlacement(string name) { _name = name; }
-    public string getPlacementName() { return _name; }
 }
 
 public static class SupersonicEvents

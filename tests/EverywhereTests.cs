@@ -186,13 +186,6 @@ public class EverywhereTests : World
     }
 
     [Fact]
-    public void Job30ScreenCapture()
-    {
-        Capture(0f, false);
-        Px(4, 6, (x, y) => (x, y));
-    }
-
-    [Fact]
     public void CaptureTakesTheBandAndRotatesIt()
     {
         var sc = Capture(0.5f, false);

@@ -21,6 +21,7 @@ public class MissionTests : World
         EngineHost.Frame();
         Game.Init();
         Assert.Equal(25, Game.UserDiamondCount);
+        Assert.Equal(3, Game.UserDominoCount);
     }
 
     [Fact]

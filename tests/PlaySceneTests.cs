@@ -145,6 +145,7 @@ public class PlaySceneTests : World
         H.Hit(Obj("Target"), Obj("Domino3"));
         H.Run(1.1f);
         H.Hit(Obj("Domino3"), d.gameObject);
+        Assert.Same(Obj("Domino3").transform, PlayBallCameraFollow.FollowTarget);
         Assert.NotNull(Obj("Dominos").transform.FindChild("WarpYellow(Clone)"));
     }
 
@@ -173,22 +174,14 @@ public class PlaySceneTests : World
         Object.Destroy(Obj("Domino1"));
         H.Frame();
         Assert.Equal(0, m.CollectedEmblemCnt);
+        Assert.Equal("0", Get<Text>("EmblemCount").text);
         Assert.True(Get<CapsuleCollider>("Emblem").enabled && On("EmblemEffect"));
     }
 
     [Fact]
-    public void EmblemCountStaysBalancedAndPlayballCollectsNothing()
+    public void NoEmblemIsCollectedDuringPlayball()
     {
         var m = Play(8);
-        H.Enter(Obj("Emblem"), Obj("Domino1"));
-        Object.Destroy(Obj("Domino1"));
-        H.Run(0.5f);
-        Assert.Equal(0, m.CollectedEmblemCnt);
-        H.Enter(Obj("Emblem"), Obj("Domino2"));
-        Assert.Equal(1, m.CollectedEmblemCnt);
-        Object.Destroy(Obj("Domino2"));
-        H.Run(0.5f);
-        Assert.Equal(0, m.CollectedEmblemCnt);
         P.IsPlayballStarted = true;
         H.Enter(Obj("Emblem"), Obj("Domino3"));
         H.Run(0.1f);

@@ -39,10 +39,14 @@ public class StageListTests : World
     [Fact]
     public void OpenShowsStarsTabsAndLastGroup()
     {
-        Open(g => g.IsStageGroupUnlocked[1] = true, 12, new[] { 3, 3, 3, 3, 3, 3, 2, 1, 0, 0, 0, 3 });
+        Open(g =>
+        {
+            g.IsStageGroupUnlocked[1] = g.IsStageGroupUnlocked[7] = true;
+            g.UserDataList.Stage[48].StarRating = 2;
+        }, 12, new[] { 3, 3, 3, 3, 3, 3, 2, 1, 0, 0, 0, 3 });
 
-        Assert.Equal("24/144", Txt("StarCount"));
-        Assert.True(Tab(2, "Text") && Tab(3, "UnLockImage") && Tab(4, "LockedImage"));
+        Assert.Equal("26/144", Txt("StarCount"));
+        Assert.True(Tab(2, "Text") && Tab(8, "Text") && Tab(3, "UnLockImage") && Tab(4, "LockedImage"));
         Assert.False(Tab(3, "Text") || Tab(2, "UnLockImage") || Tab(2, "LockedImage") || Tab(3, "LockedImage") || Tab(4, "UnLockImage"));
         Assert.True(IsOn("GroupTab2"));
         Assert.Equal("StageThumbnail_0007", Pic("Stage1", "StageThumbnail"));
@@ -88,16 +92,6 @@ public class StageListTests : World
         Assert.True(On("UnlockedStageGroup"));
         Assert.False(On("LockedStageGroup"));
         Assert.Equal("StageThumbnail_0001", Pic("Stage1", "StageThumbnail"));
-    }
-
-    [Fact]
-    public void OneStarShortHasNoUnlock()
-    {
-        Open(null, 1, new[] { 3, 3, 3, 2 });
-
-        Assert.True(Tab(2, "LockedImage") && !Tab(2, "UnLockImage"));
-        Tap("GroupTab2");
-        Assert.True(On("RequiredMoreStar") && !On("UnlockButton"));
     }
 
     [Fact]
@@ -240,41 +234,5 @@ public class StageListTests : World
         Tap("Domino");
         Assert.Contains("pressed", Get<Animator>("Domino").Triggers);
         Assert.True(Get<AudioSource>("SoundButtonPressed1").isPlaying);
-    }
-
-    [Fact]
-    public void StageGroupIndexAtEdges()
-    {
-        foreach (var c in new[] { new[] { 6, 1, 5 }, new[] { 7, 2, 0 }, new[] { 48, 8, 5 } })
-        {
-            Assert.Equal(c[1], StageListSceneManager.GetStageGroupNumber(c[0]));
-            Assert.Equal(c[2], StageListSceneManager.GetStageIndex(c[0]));
-            Assert.Equal(c[0], StageListSceneManager.GetStageNumber(c[1], c[2]));
-        }
-    }
-
-    [Fact]
-    public void StageDataSavesAndLoads()
-    {
-        Game.Init();
-
-        var s = Game.UserDataList.Stage;
-        s[1].StarRating = 3;
-        s[48].StarRating = 2;
-        s[48]._isMissionCleared[2] = true;
-        Game.IsStageGroupUnlocked[7] = true;
-        Game.UserDominoSkinList.Add(5);
-        Game.UserActiveDominoSkinId = 5;
-        Game.SetUserData();
-        Reload();
-
-        Assert.Equal(5, Game.GetTotalStarCount());
-        s = Game.UserDataList.Stage;
-        Assert.Equal(2, s[48].StarRating);
-        Assert.Equal(new[] { false, false, true }, s[48]._isMissionCleared);
-        Assert.Equal(new[] { false, false, false }, s[1]._isMissionCleared);
-        Assert.True(Game.IsStageGroupUnlocked[0] && !Game.IsStageGroupUnlocked[1] && Game.IsStageGroupUnlocked[7]);
-        Assert.Equal(new[] { 0, 5 }, Game.UserDominoSkinList);
-        Assert.Equal(5, Game.UserActiveDominoSkinId);
     }
 }

@@ -39,6 +39,8 @@ public abstract class World : IDisposable
             Game.Init();
             saved(Game);
             Game.SetUserData();
+            // A new run: the scene's start reads the saved data back.
+            UnityEngine.Object.Destroy(Game.gameObject);
         }
         EngineHost.LoadScene(scene);
         EngineHost.Run(0.5f);
