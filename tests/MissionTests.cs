@@ -17,9 +17,7 @@ public class MissionTests : World
         Assert.Equal(3, Mission.LastDominoCount);
         Assert.Equal(25, Game.UserDiamondCount);
         // saved: a fresh controller reads the same totals back
-        Object.Destroy(Game.gameObject);
-        EngineHost.Frame();
-        Game.Init();
+        Reload();
         Assert.Equal(25, Game.UserDiamondCount);
         Assert.Equal(3, Game.UserDominoCount);
     }

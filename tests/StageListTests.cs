@@ -29,13 +29,6 @@ public class StageListTests : World
     static string Pic(string stage, string child) { return Part(stage, child).GetComponent<Image>().sprite.name; }
     static string Last() { return EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 1]; }
 
-    static void Reload()
-    {
-        Object.Destroy(Game.gameObject);
-        EngineHost.Frame();
-        Game.Init();
-    }
-
     [Fact]
     public void OpenShowsStarsTabsAndLastGroup()
     {

@@ -39,11 +39,17 @@ public abstract class World : IDisposable
             Game.Init();
             saved(Game);
             Game.SetUserData();
-            // A new run: the scene's start reads the saved data back.
-            UnityEngine.Object.Destroy(Game.gameObject);
+            Reload();
         }
         EngineHost.LoadScene(scene);
         EngineHost.Run(0.5f);
+    }
+
+    /// <summary>A new run: a fresh controller reads the saved data back.</summary>
+    protected static void Reload()
+    {
+        UnityEngine.Object.Destroy(Game.gameObject);
+        Game.Init();
     }
 
     protected static GameObject Obj(string name)
