@@ -88,8 +88,12 @@ public class ScreenCapture : MonoBehaviour
 			_capturedTex.ReadPixels(new Rect(0, hMin, width, hMax-hMin), 0, 0);
 			_capturedTex.Apply();
 			
-			if (rotateTex)
+			if (rotateTex) {
+				// The unrotated texture is released once its rotated copy replaces it.
+				Texture2D unrotatedTex = _capturedTex;
 				_capturedTex = rotateTexture();
+				Destroy (unrotatedTex);
+			}
 			
 			_grab = false;
 		}

@@ -233,15 +233,17 @@ public class SoundManager : Singleton<SoundManager>
 
     IEnumerator LoadMusic(string musicName)
     {
+        // Set at once, so a CloseMusic still fading out leaves this music playing.
+        _currentMusic = musicName;
         var music = Resources.Load("Music/" + musicName) as AudioClip;
         // This half-second delay happens before the switch, so the previous clip keeps playing
         // until then.
         yield return new WaitForSeconds(0.5f);
 
-        // A fade-in from 0 happens only when a clip was already assigned. The first clip plays at
-        // whatever volume the source already has.
+        // A fade-in from 0 happens when a clip was already assigned or CloseMusic left the source
+        // silent. The first clip plays at whatever volume the source already has.
         bool bExitMusic = false;
-        if (_soundBGM.clip != null)
+        if (_soundBGM.clip != null || _soundBGM.volume == 0f)
         {
             bExitMusic = true;
         }
@@ -265,11 +267,15 @@ public class SoundManager : Singleton<SoundManager>
 
     IEnumerator PlayCloseMusic()
     {
-        // Waits for the fade to reach 0 before stopping and clearing the clip, so the next
-        // LoadMusic sees no clip.
+        // Waits for the fade to reach 0 before stopping and clearing the clip, unless music was
+        // opened again meanwhile.
+        _currentMusic = string.Empty;
         yield return StartCoroutine(FadeAudio(0, 1f, AudioType.Music));
-        _soundBGM.Stop();
-        _soundBGM.clip = null;
+        if (_currentMusic == string.Empty)
+        {
+            _soundBGM.Stop();
+            _soundBGM.clip = null;
+        }
     }
 
     public void SetMusicPause()

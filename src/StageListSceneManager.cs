@@ -186,13 +186,14 @@ public class StageListSceneManager : MonoBehaviour
                     stageListItem.Reload();
                 }
 
-                // A stage counts as present when loading its thumbnail and star does not throw;
-                // the catch path shows the locked image and disables the toggle. Resources.Load
-                // returning null does not throw, so the locked path depends on SetStageStar
-                // failing.
+                // A stage counts as present when its thumbnail and mission file load and its star
+                // does not throw; the catch path shows the locked image and disables the toggle.
+                // Resources.Load returns null rather than throwing, so a missing file throws here.
                 try
                 {
                     stageSprite = Resources.Load<Sprite>("Image/2_StageList/StageThumbnail/StageThumbnail_" + stageNumber.ToString("D4"));
+                    if (stageSprite == null || Resources.Load("StageXML/Stage_" + stageNumber.ToString("D4")) == null)
+                        throw new System.IO.FileNotFoundException("Stage " + stageNumber + " has no thumbnail or mission file");
                     stageStarImage.gameObject.SetActive(true);
                     _stages[i].GetComponent<Toggle>().interactable = true;
                     SetStageStar(stageNumber);

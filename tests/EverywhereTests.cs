@@ -130,6 +130,14 @@ public class EverywhereTests : World
         EngineHost.Run(2.5f);
         Assert.True(bgm.volume == 0f && !bgm.isPlaying && bgm.clip == null);
         Assert.Equal(0f, sm.soundGachaOpen.volume);
+        sm.OpenLobbyBGM();      // after a close: fades in again
+        EngineHost.Run(2.5f);
+        Assert.Equal(0.6f, bgm.volume, 3);
+        sm.CloseMusic();
+        sm.OpenLobbyBGM();      // opened again while the close fades: keeps playing
+        EngineHost.Run(2.5f);
+        Assert.True(bgm.isPlaying && bgm.clip != null);
+        Assert.Equal(0.6f, bgm.volume, 3);
     }
 
     [Fact]

@@ -81,10 +81,16 @@ public class StageListTests : World
         Assert.Equal("New stages coming soon", Txt("RequiredStarCount"));
         Assert.False(Get<Text>("RequiredStarDesc").enabled);
         Assert.True(On("MoreGamesPanel") && On("MoreGames3"));
-        Tap("GroupTab1");
+        // slots whose thumbnail or mission file is missing are locked
+        string res = System.AppContext.BaseDirectory + "Resources/";
+        string[] gone = { res + "Image/2_StageList/StageThumbnail/StageThumbnail_0005.png", res + "StageXML/Stage_0006.xml" };
+        foreach (var f in gone) System.IO.File.Move(f, f + ".gone");
+        try { Tap("GroupTab1"); Tap("Stage6"); }
+        finally { foreach (var f in gone) System.IO.File.Move(f + ".gone", f); }
         Assert.True(On("UnlockedStageGroup"));
-        Assert.False(On("LockedStageGroup"));
+        Assert.False(On("LockedStageGroup") || On("MissionPanel") || Get<Toggle>("Stage5").interactable || Get<Toggle>("Stage6").interactable);
         Assert.Equal("StageThumbnail_0001", Pic("Stage1", "StageThumbnail"));
+        Assert.Equal("StageThumbnail_Locked", Pic("Stage6", "StageThumbnail"));
     }
 
     [Fact]
