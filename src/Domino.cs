@@ -232,7 +232,7 @@ public class Domino : MonoBehaviour
             soundDrop.Play();
             // The pitch ends up between 0.95 and 1.05. It is set after Play, so it affects the
             // sound that just started.
-            soundDrop.pitch = 0.9f + UnityRandom.Range(0.05f, 0.15f);
+            soundDrop.pitch = 0.9f + Random.Range(0.05f, 0.15f);
         }
     }
 
@@ -243,7 +243,7 @@ public class Domino : MonoBehaviour
             if (soundTopple != null)
             {
                 soundTopple.Play();
-                soundTopple.pitch = 0.9f + UnityRandom.Range(0.05f, 0.15f);
+                soundTopple.pitch = 0.9f + Random.Range(0.05f, 0.15f);
             }
 
             // Matched by the decrement in onDominoCollisionExit. IsFallDown reads this count.

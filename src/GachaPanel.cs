@@ -188,7 +188,7 @@ public class GachaPanel : SceneSingleton<GachaPanel>
 	{
         // Range with ints excludes the upper bound, so with 10 entries the pick is 1 to 8; an id
         // missing from the dictionary falls back to 0.
-        _currentDominoSkinId = UnityRandom.Range(1, Singleton<GameController>.Instance.DominoSkinNameDictionary.Count - 1);
+        _currentDominoSkinId = Random.Range(1, Singleton<GameController>.Instance.DominoSkinNameDictionary.Count - 1);
 
         if (!Singleton<GameController>.Instance.DominoSkinNameDictionary.ContainsKey(_currentDominoSkinId))
             _currentDominoSkinId = 0;
