@@ -81,7 +81,6 @@ public class ScreenCapture : MonoBehaviour
 	{
 		if (_grab) {
 			int width = Screen.width;
-			int height = Screen.height;
 			int hMin = (int)(Screen.height * heightMin);
 			int hMax = (int)(Screen.height * heightMax);
 			_capturedTex = new Texture2D(width, hMax-hMin, TextureFormat.RGB24, false);

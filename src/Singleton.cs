@@ -36,7 +36,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             GameObject prefab = Resources.Load<GameObject>(((PrefabAttribute)attributes[0]).Path);
             if (prefab != null)
             {
-                go = Instantiate(prefab) as GameObject;
+                go = Instantiate(prefab);
             }
         }
 

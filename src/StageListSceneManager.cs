@@ -318,16 +318,6 @@ public class StageListSceneManager : MonoBehaviour
     {
         int stageNumber = GetStageNumber(_currentStageGroupNumber, stage.GetComponent<StageListItem>()._stageIdx);
 
-        // Mathf.Max keeps the index valid when no stage is selected yet (_selectedStageNumber is
-        // 0).
-        int beforeIndex = GetStageIndex(Mathf.Max(_selectedStageNumber, 1));
-        Image beforeStageThumbnailImage = _stages[beforeIndex].transform.FindChild("StageThumbnail").GetComponent<Image>();
-        // These thumbnail sprites are read but not used further.
-        Sprite beforeStageSprite = beforeStageThumbnailImage.sprite;
-
-        Image afterStageThumbnailImage = stage.transform.FindChild("StageThumbnail").GetComponent<Image>();
-        Sprite afterStageSprite = afterStageThumbnailImage.sprite;
-
         _missionPanel.SetActive(true);
         SetMission(stageNumber);
 

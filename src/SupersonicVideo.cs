@@ -60,7 +60,6 @@ public class SupersonicVideo : MonoBehaviour {
 	}
 	void VideoAvailabilityChangedEvent(bool available)
 	{
-		bool isAvailable = available;
 	}
 	//Invoked when video ad starts playing
 	void VideoStartEvent()

@@ -11,7 +11,7 @@ public static class Util
     /// </summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         Transform t = go.transform;
         t.SetParent(parent.transform);
         t.localPosition = Vector3.zero;
@@ -26,7 +26,7 @@ public static class Util
     /// </summary>
     public static GameObject AddChild(Vector3 position, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         go.transform.position = position;
         return go;
     }
