@@ -27,8 +27,8 @@ public static partial class Scenes
 
         var items = Make("SkinItems", canvas);
         m.itemGroup = items.AddComponent<ToggleGroup>();
-        m.skinItems = new DominoSkin[6];
-        for (int i = 0; i < 6; i++)
+        m.skinItems = new DominoSkin[ShopSceneManager.SHOP_SKIN_COUNT_PER_GROUP];
+        for (int i = 0; i < ShopSceneManager.SHOP_SKIN_COUNT_PER_GROUP; i++)
         {
             var toggle = AddToggle("Skin" + (i + 1), items, m.itemGroup);
             var skin = toggle.gameObject.AddComponent<DominoSkin>();

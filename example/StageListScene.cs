@@ -29,7 +29,7 @@ public static partial class Scenes
         var unlocked = Make("UnlockedStageGroup", canvas);
         m._unLockedStageGroup = unlocked;
         m._stageToggleGroup = unlocked.AddComponent<ToggleGroup>();
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < StageListSceneManager.STAGE_COUNT_PER_SCREEN; i++)
         {
             var stage = AddToggle("Stage" + (i + 1), unlocked, m._stageToggleGroup).gameObject;
             stage.AddComponent<StageListItem>()._stageIdx = i;

@@ -161,7 +161,7 @@ public class StageListSceneManager : MonoBehaviour
 
         // Groups after 8 have no unlock data and show the special panel; only indexes 0..7 of
         // IsStageGroupUnlocked and RequiredStarForStageGroup are read.
-        if (_currentStageGroupNumber > 8)
+        if (_currentStageGroupNumber > GameController.STAGE_GROUP_COUNT)
         {
             SetStageGroupSpecialPanel();
         }
@@ -412,7 +412,7 @@ public class StageListSceneManager : MonoBehaviour
     {
         for (int i = 0; i < _stageGroups.Length; i++)
         {
-            if (i < 8)
+            if (i < GameController.STAGE_GROUP_COUNT)
             {
                 // The group number text is shown only for unlocked groups; the open or closed lock
                 // icon depends on whether the star total meets the requirement.
