@@ -27,7 +27,7 @@ public class EverywhereTests : World
     }
 
     [Fact]
-    public void Job27AnimatedButton()
+    public void AnimatedButtonStartsOnPressAndClicksASecondAfterRelease()
     {
         var b = Undo();
         EngineHost.PointerDown(b.gameObject);
@@ -64,7 +64,7 @@ public class EverywhereTests : World
     }
 
     [Fact]
-    public void Job28Popups()
+    public void PopupsShowTheirTextsAnswerOnceAndSwitchTheColourEffect()
     {
         Load("StagePlay");
         var ccc = Get<ColorCorrectionCurves>("PlayBallCamera");
@@ -106,7 +106,7 @@ public class EverywhereTests : World
     }
 
     [Fact]
-    public void Job29Sound()
+    public void MusicFadesInClosesAndReopensAndEffectsPlay()
     {
         var sm = Singleton<SoundManager>.Instance;
         var bgm = sm.GetComponent<AudioSource>();
@@ -183,7 +183,7 @@ public class EverywhereTests : World
     }
 
     // Each texture pixel (x, y) must hold the screen pixel f(x, y).
-    static void Px(int w, int h, Func<int, int, (int, int)> f)
+    static void AssertPixels(int w, int h, Func<int, int, (int, int)> f)
     {
         var t = ScreenCapture.CapturedTex;
         Assert.Equal((w, h), (t.width, t.height));
@@ -197,11 +197,11 @@ public class EverywhereTests : World
     public void CaptureTakesTheBandAndRotatesIt()
     {
         var sc = Capture(0.5f, false);
-        Px(4, 3, (x, y) => (x, y + 3));
+        AssertPixels(4, 3, (x, y) => (x, y + 3));
         sc.rotateTex = true;
         ScreenCapture.StartCapture();
         EngineHost.Frame();
-        Px(3, 4, (x, y) => (y, 5 - x));
+        AssertPixels(3, 4, (x, y) => (y, 5 - x));
     }
 
     List<bool> Video(params Action[] sdk)
@@ -213,7 +213,7 @@ public class EverywhereTests : World
     }
 
     [Fact]
-    public void Job31RewardedVideo()
+    public void RewardedVideoWatchedToTheEndAnswersTrueOnce()
     {
         Assert.Equal(new[] { true }, Video(SupersonicEvents.RaiseVideoEnd, SupersonicEvents.RaiseRewardedVideoAdClosed, SupersonicEvents.RaiseRewardedVideoAdClosed));
         Assert.Equal(1, Supersonic.Agent.ShownVideos);

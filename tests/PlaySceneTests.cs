@@ -2,34 +2,32 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using H = UnityEngine.EngineHost;
-using P = PlaySceneManager;
 
 public class PlaySceneTests : World
 {
-    static P Play(int stage)
+    static PlaySceneManager Play(int stage)
     {
         Game.LoadStagePlayScene(stage);
-        H.Run(0.5f);
-        return P.Instance;
+        EngineHost.Run(0.5f);
+        return PlaySceneManager.Instance;
     }
 
     static bool On(string name) { return Obj(name).activeSelf; }
-    static Domino D(int i) { return Get<Domino>("Domino" + i); }
-    static void Tip(int i, float x, float z) { D(i).transform.eulerAngles = new Vector3(x, 0, z); }
-    static int Count(string name) { return H.AllObjects().FindAll(g => g.name == name).Count; }
+    static Domino DominoAt(int i) { return Get<Domino>("Domino" + i); }
+    static void Tip(int i, float x, float z) { DominoAt(i).transform.eulerAngles = new Vector3(x, 0, z); }
+    static int Count(string name) { return EngineHost.AllObjects().FindAll(g => g.name == name).Count; }
 
     [Fact]
-    public void J16_StartFromListChoosesGuideShowsCountAndIntroLeaves()
+    public void StartFromListChoosesGuideShowsCountAndIntroLeaves()
     {
-        P.IsTargetTouched = P.IsPlayballStarted = P.IsFinished = true;
+        PlaySceneManager.IsTargetTouched = PlaySceneManager.IsPlayballStarted = PlaySceneManager.IsFinished = true;
         Load("StageList", g => { g.IsPlayFirsttime = false; g.UserActiveDominoSkinId = 3; });
         float t = Time.time;
-        H.Tap(Obj("Stage2"));
-        H.Tap(Obj("PlayButton"));
-        H.Run(0.5f);
-        Assert.False(P.IsTargetTouched || P.IsPlayballStarted || P.IsFinished);
-        Assert.InRange(P.Instance.StartedTime, t + 0.01f, Time.time - 0.4f);
+        EngineHost.Tap(Obj("Stage2"));
+        EngineHost.Tap(Obj("PlayButton"));
+        EngineHost.Run(0.5f);
+        Assert.False(PlaySceneManager.IsTargetTouched || PlaySceneManager.IsPlayballStarted || PlaySceneManager.IsFinished);
+        Assert.InRange(PlaySceneManager.Instance.StartedTime, t + 0.01f, Time.time - 0.4f);
         Assert.True(On("FTUEGuide3") && !On("FTUEGuide1"));
         Assert.Equal("0", Get<Text>("EmblemCount").text);
         var intro = Get<IntroDomino>("IntroDomino");
@@ -37,32 +35,32 @@ public class PlaySceneTests : World
         Assert.Equal(5, Obj("IntroDominoFace").transform.FindChild("face_3(Clone)").gameObject.layer);
         Assert.Contains("Play", intro.animBgIntro.Triggers);
         Assert.Empty(intro.animIntro.Triggers);
-        H.Run(5f);
+        EngineHost.Run(5f);
         Assert.Contains("Play", intro.animIntro.Triggers);
         Assert.True(intro != null);
-        H.Run(1f);
-        Assert.Null(H.FindAny("IntroDomino"));
-        Assert.Null(H.FindAny("IntroBackground"));
+        EngineHost.Run(1f);
+        Assert.Null(EngineHost.FindAny("IntroDomino"));
+        Assert.Null(EngineHost.FindAny("IntroBackground"));
     }
 
     [Fact]
-    public void J17_TippedDominoWarnsAndFlashesLowOneHidesSettledOneLoosens()
+    public void TippedDominoWarnsAndFlashesLowOneHidesSettledOneLoosens()
     {
         Play(8);
         var rb = Get<Rigidbody>("Domino2");
         rb.constraints = RigidbodyConstraints.FreezeAll;
-        H.Run(0.9f);
+        EngineHost.Run(0.9f);
         Assert.Equal(RigidbodyConstraints.FreezeAll, rb.constraints);
-        H.Run(0.2f);
+        EngineHost.Run(0.2f);
         Assert.Equal(RigidbodyConstraints.None, rb.constraints);
         Assert.False(On("WarningBackground"));
         Tip(2, 0, 30);
-        H.Run(0.2f);
+        EngineHost.Run(0.2f);
         Assert.True(On("WarningBackground"));
         Assert.Contains("Play", Get<Animator>("UndoButton").Triggers);
         Assert.True(Get<Renderer>("Domino2").material.GetColor("_MainColor").g < 1f);
         Obj("Domino3").transform.position = new Vector3(0, 0.4f, 3);
-        H.Frame();
+        EngineHost.Frame();
         Assert.False(Get<Renderer>("Domino3").enabled);
         Assert.Equal(90f, Obj("Domino3").transform.eulerAngles.z);
     }
@@ -71,18 +69,18 @@ public class PlaySceneTests : World
     public void WarningOnlyWhileUndecidedAndTooLowWarnsToo()
     {
         Play(8);
-        P.IsTargetTouched = true;
+        PlaySceneManager.IsTargetTouched = true;
         Tip(2, 0, 30);
-        H.Run(0.1f);
+        EngineHost.Run(0.1f);
         Assert.False(On("WarningBackground"));
-        P.IsTargetTouched = false;
-        P.IsFinished = true;
-        H.Run(0.1f);
+        PlaySceneManager.IsTargetTouched = false;
+        PlaySceneManager.IsFinished = true;
+        EngineHost.Run(0.1f);
         Assert.False(On("WarningBackground"));
-        P.IsFinished = false;
+        PlaySceneManager.IsFinished = false;
         Tip(2, 0, 0);
         Obj("Domino2").transform.position = new Vector3(0, 1.39f, 2);
-        H.Run(0.1f);
+        EngineHost.Run(0.1f);
         Assert.True(On("WarningBackground"));
     }
 
@@ -91,66 +89,66 @@ public class PlaySceneTests : World
     {
         var m = Play(1);
         Tip(1, 0, 30);
-        H.Run(0.2f);
-        Assert.True(P.IsFinished);
+        EngineHost.Run(0.2f);
+        Assert.True(PlaySceneManager.IsFinished);
         Assert.True(ConfirmPopup.IsOpen);
         Assert.Equal("INSTALL FAILED", Get<Text>("ConfirmTitle").text);
-        int n = H.LoadedScenes.Count;
-        H.Tap(Obj("ConfirmButton"));
-        H.Run(0.2f);
-        Assert.Equal("StagePlay", H.LoadedScenes[n]);
-        Assert.NotSame(m, P.Instance);
-        Assert.False(P.IsFinished || ConfirmPopup.IsOpen);
+        int n = EngineHost.LoadedScenes.Count;
+        EngineHost.Tap(Obj("ConfirmButton"));
+        EngineHost.Run(0.2f);
+        Assert.Equal("StagePlay", EngineHost.LoadedScenes[n]);
+        Assert.NotSame(m, PlaySceneManager.Instance);
+        Assert.False(PlaySceneManager.IsFinished || ConfirmPopup.IsOpen);
         Assert.True(On("FTUEGuide1"));
     }
 
-    static bool F(Domino d, float x, float z) { d.transform.eulerAngles = new Vector3(x, 0, z); return d.IsFallDown(); }
+    static bool FallsDownAt(Domino d, float x, float z) { d.transform.eulerAngles = new Vector3(x, 0, z); return d.IsFallDown(); }
 
     [Fact]
     public void FallDownOnEachSideOfTheAngleThresholdsAndByContacts()
     {
         Play(8);
-        var d = D(2);
-        Assert.False(F(d, 0, 20)); Assert.True(F(d, 0, 21));
-        Assert.False(F(d, 0, 340)); Assert.True(F(d, 0, 339));
-        Assert.False(F(d, 30, 0)); Assert.True(F(d, 31, 0));
-        Assert.False(F(d, 330, 0)); Assert.True(F(d, 329, 0));
+        var d = DominoAt(2);
+        Assert.False(FallsDownAt(d, 0, 20)); Assert.True(FallsDownAt(d, 0, 21));
+        Assert.False(FallsDownAt(d, 0, 340)); Assert.True(FallsDownAt(d, 0, 339));
+        Assert.False(FallsDownAt(d, 30, 0)); Assert.True(FallsDownAt(d, 31, 0));
+        Assert.False(FallsDownAt(d, 330, 0)); Assert.True(FallsDownAt(d, 329, 0));
         d.CollisionCnt = 1;
-        Assert.False(F(d, 0, 6));
+        Assert.False(FallsDownAt(d, 0, 6));
         // two contacts: fallen unless standing
         d.CollisionCnt = 2;
-        Assert.False(F(d, 0, 5)); Assert.True(F(d, 0, 6));
-        Assert.False(F(d, 0, 355)); Assert.True(F(d, 0, 354));
-        Assert.False(F(d, 10, 0)); Assert.True(F(d, 11, 0));
-        Assert.False(F(d, 350, 0)); Assert.True(F(d, 349, 0));
+        Assert.False(FallsDownAt(d, 0, 5)); Assert.True(FallsDownAt(d, 0, 6));
+        Assert.False(FallsDownAt(d, 0, 355)); Assert.True(FallsDownAt(d, 0, 354));
+        Assert.False(FallsDownAt(d, 10, 0)); Assert.True(FallsDownAt(d, 11, 0));
+        Assert.False(FallsDownAt(d, 350, 0)); Assert.True(FallsDownAt(d, 349, 0));
     }
 
     [Fact]
-    public void J18_CollisionsCountHandOnTheCameraAndSparkInPlayball()
+    public void CollisionsCountHandOnTheCameraAndSparkInPlayball()
     {
         Play(8);
-        var d = D(2);
-        H.Hit(d.gameObject, Obj("Domino1"));
+        var d = DominoAt(2);
+        EngineHost.Hit(d.gameObject, Obj("Domino1"));
         Assert.True(d.soundTopple.isPlaying);
         Assert.Same(d.transform, PlayBallCameraFollow.FollowTarget);
         Assert.Equal(1, PlayerPrefs.GetInt("achievement_progress_ToppleDomino"));
-        H.Hit(d.gameObject, Obj("Domino3"));
-        H.Hit(d.gameObject, Obj("Target"));
+        EngineHost.Hit(d.gameObject, Obj("Domino3"));
+        EngineHost.Hit(d.gameObject, Obj("Target"));
         Assert.Equal(2, d.CollisionCnt);
-        H.Leave(d.gameObject, Obj("Domino3"));
+        EngineHost.Leave(d.gameObject, Obj("Domino3"));
         Assert.Equal(1, d.CollisionCnt);
-        H.Hit(Obj("Domino1"), Obj("Domino3"));
+        EngineHost.Hit(Obj("Domino1"), Obj("Domino3"));
         Assert.Same(d.transform, PlayBallCameraFollow.FollowTarget);
         Assert.Equal(0, Count("WarpYellow(Clone)"));
-        H.Hit(Obj("Target"), Obj("Domino3"));
-        H.Run(1.1f);
-        H.Hit(Obj("Domino3"), d.gameObject);
+        EngineHost.Hit(Obj("Target"), Obj("Domino3"));
+        EngineHost.Run(1.1f);
+        EngineHost.Hit(Obj("Domino3"), d.gameObject);
         Assert.Same(Obj("Domino3").transform, PlayBallCameraFollow.FollowTarget);
         Assert.NotNull(Obj("Dominos").transform.FindChild("WarpYellow(Clone)"));
     }
 
     [Fact]
-    public void J19_DropKeepsPhysicsOffThenHandsItBack()
+    public void DropKeepsPhysicsOffThenHandsItBack()
     {
         Play(8);
         var a = Get<Animator>("Domino1");
@@ -163,16 +161,16 @@ public class PlaySceneTests : World
     }
 
     [Fact]
-    public void J20_EmblemCollectedThenBackWhenItsDominoIsDestroyed()
+    public void EmblemCollectedThenBackWhenItsDominoIsDestroyed()
     {
         var m = Play(8);
-        H.Enter(Obj("Emblem"), Obj("Domino1"));
+        EngineHost.Enter(Obj("Emblem"), Obj("Domino1"));
         Assert.Equal("1", Get<Text>("EmblemCount").text);
         Assert.True(Get<AudioSource>("SoundEmblemPickup").isPlaying);
         Assert.Equal(1, Count("PickupExplodeYellow(Clone)"));
         Assert.False(Get<CapsuleCollider>("Emblem").enabled || On("EmblemEffect"));
         Object.Destroy(Obj("Domino1"));
-        H.Frame();
+        EngineHost.Frame();
         Assert.Equal(0, m.CollectedEmblemCnt);
         Assert.Equal("0", Get<Text>("EmblemCount").text);
         Assert.True(Get<CapsuleCollider>("Emblem").enabled && On("EmblemEffect"));
@@ -182,14 +180,14 @@ public class PlaySceneTests : World
     public void NoEmblemIsCollectedDuringPlayball()
     {
         var m = Play(8);
-        P.IsPlayballStarted = true;
-        H.Enter(Obj("Emblem"), Obj("Domino3"));
-        H.Run(0.1f);
+        PlaySceneManager.IsPlayballStarted = true;
+        EngineHost.Enter(Obj("Emblem"), Obj("Domino3"));
+        EngineHost.Run(0.1f);
         Assert.True(m.CollectedEmblemCnt == 0 && On("EmblemEffect"));
     }
 
     [Fact]
-    public void J21_TargetTouchCongratulatesThenPlayballFollows()
+    public void TargetTouchCongratulatesThenPlayballFollows()
     {
         var m = Play(8);
         m.IsSettingDomino = true;
@@ -197,25 +195,25 @@ public class PlaySceneTests : World
         bool raised = false;
         var t = Get<Target>("Target");
         t.onPlayballStarted.AddListener(() => raised = true);
-        H.Hit(t.gameObject, Obj("Domino3"));
+        EngineHost.Hit(t.gameObject, Obj("Domino3"));
         Assert.True(Get<AudioSource>("SoundCongratulation").isPlaying);
-        Assert.True(P.IsTargetTouched && raised);
+        Assert.True(PlaySceneManager.IsTargetTouched && raised);
         Assert.False(m.IsSettingDomino || On("WarningBackground") || On("PlayPanel"));
         Assert.Contains("isComplete", t.animTarget.Triggers);
         Assert.Contains("isComplete", t.animArrow.Triggers);
-        H.Run(0.25f);
+        EngineHost.Run(0.25f);
         Assert.Equal(0, Count("HexagonBlastGreen(Clone)"));
-        H.Run(0.1f);
+        EngineHost.Run(0.1f);
         Assert.NotNull(t.transform.FindChild("HexagonBlastGreen(Clone)"));
         Assert.True(On("TargetEffect"));
-        H.Run(0.55f);
-        Assert.False(P.IsPlayballStarted || On("PlayBallCamera") || On("TargetEffect"));
-        H.Run(0.15f);
-        Assert.True(P.IsPlayballStarted && On("PlayBallCamera"));
+        EngineHost.Run(0.55f);
+        Assert.False(PlaySceneManager.IsPlayballStarted || On("PlayBallCamera") || On("TargetEffect"));
+        EngineHost.Run(0.15f);
+        Assert.True(PlaySceneManager.IsPlayballStarted && On("PlayBallCamera"));
         var cam = Obj("PlayBallCamera").transform;
         float z = cam.position.z;
         PlayBallCameraFollow.FollowTarget.position += new Vector3(0, 0, 5);
-        H.Frame();
+        EngineHost.Frame();
         Assert.Equal(z + 5, cam.position.z, 3);
     }
 
@@ -224,48 +222,48 @@ public class PlaySceneTests : World
     {
         Play(8);
         var t = Get<Target>("Target");
-        H.Hit(t.gameObject, Obj("Domino3"));
-        H.Run(0.6f);
+        EngineHost.Hit(t.gameObject, Obj("Domino3"));
+        EngineHost.Run(0.6f);
         Assert.False(On("TargetEffect"));
         t.Reset();
         Assert.True(t.animTarget.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
         Assert.True(t.animArrow.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
-        H.Run(0.6f);
+        EngineHost.Run(0.6f);
         Assert.True(On("TargetEffect"));
-        H.Hit(t.gameObject, Obj("Domino2"));
-        H.Run(1.1f);
+        EngineHost.Hit(t.gameObject, Obj("Domino2"));
+        EngineHost.Run(1.1f);
         Assert.False(On("TargetEffect"));
         Assert.Equal(new[] { "isComplete" }, t.animTarget.Triggers);
         Assert.Equal(1, Count("HexagonBlastGreen(Clone)"));
     }
 
     [Fact]
-    public void J22_GhostGuidesFollowThePressRotateDropAndHide()
+    public void GhostGuidesFollowThePressRotateDropAndHide()
     {
         Play(8);
         var g = Get<GhostDomino>("GhostDomino");
         var drag = Obj("DragPanel");
-        H.MousePosition = new Vector3(100, 200, 0);
-        H.PointerDown(drag);
-        H.Frame();
+        EngineHost.MousePosition = new Vector3(100, 200, 0);
+        EngineHost.PointerDown(drag);
+        EngineHost.Frame();
         var move = Obj("ghost_guide_distance(Clone)");
         Assert.True(move.activeSelf && move.transform.position == new Vector3(100, 0, 200));
         g.OnGhostRotate();
         Assert.True(!move.activeSelf && On("GuideRotate"));
-        H.PointerUp(drag);
-        H.Frame();
+        EngineHost.PointerUp(drag);
+        EngineHost.Frame();
         Assert.Contains("isDrop", Get<Animator>("GhostDomino").Triggers);
         FTUEManager.Reload(1);
         g.OnGhostMoveBackNForth(Vector3.zero);
         g.OnGhostRotate();
         Assert.False(On("GuideRotate"));
         g.OnGhostMoveBackNForth(Vector3.zero);
-        H.Hit(Obj("Target"), Obj("Domino3"));
+        EngineHost.Hit(Obj("Target"), Obj("Domino3"));
         Assert.False(move.activeSelf);
     }
 
     [Fact]
-    public void J23_DragPanelPressesOnceHoldsLiveReleasesOnceAndDrags()
+    public void DragPanelPressesOnceHoldsLiveReleasesOnceAndDrags()
     {
         Play(8);
         var p = Get<DragPanel>("DragPanel");
@@ -274,22 +272,22 @@ public class PlaySceneTests : World
         p.onPressHold.AddListener(v => log.Add("hold" + v));
         p.onPressUp.AddListener(() => log.Add("up"));
         p.onDragEvent.AddListener(v => log.Add("drag" + v));
-        H.MousePosition = new Vector3(1, 2, 0);
-        H.PointerDown(p.gameObject);
+        EngineHost.MousePosition = new Vector3(1, 2, 0);
+        EngineHost.PointerDown(p.gameObject);
         Assert.Empty(log);
-        H.Frame();
-        H.MousePosition = new Vector3(3, 4, 0);
-        H.Frame();
-        H.Frame();
-        H.Drag(p.gameObject, new Vector2(5, 6));
-        H.PointerUp(p.gameObject);
-        H.Frame();
-        H.Frame();
+        EngineHost.Frame();
+        EngineHost.MousePosition = new Vector3(3, 4, 0);
+        EngineHost.Frame();
+        EngineHost.Frame();
+        EngineHost.Drag(p.gameObject, new Vector2(5, 6));
+        EngineHost.PointerUp(p.gameObject);
+        EngineHost.Frame();
+        EngineHost.Frame();
         Assert.Equal(new[] { "down(1.0, 0.0, 2.0)", "hold(3.0, 0.0, 4.0)", "hold(3.0, 0.0, 4.0)", "drag(5.0, 6.0)", "up" }, log);
     }
 
     [Fact]
-    public void J24_Stage7ShowsItsGuideThatPausesAndResumes()
+    public void Stage7ShowsItsGuideThatPausesAndResumes()
     {
         Play(7);
         Assert.True(On("FTUEGuide4") && FTUEManager.IsActive && !FTUEManager.HideRotateIndicator);
@@ -331,18 +329,18 @@ public class PlaySceneTests : World
     }
 
     [Fact]
-    public void J25_MissionConfirmCallsBackOnlyAfterOpenThenHides()
+    public void MissionConfirmCallsBackOnlyAfterOpenThenHides()
     {
         Play(8);
         int n = 0;
-        H.Tap(Obj("MissionConfirm"));
-        H.Run(0.5f);
+        EngineHost.Tap(Obj("MissionConfirm"));
+        EngineHost.Run(0.5f);
         Assert.True(On("MissionConfirm"));
         MissionConfirm.Open(() => n++);
-        H.Tap(Obj("MissionConfirm"));
+        EngineHost.Tap(Obj("MissionConfirm"));
         Assert.Equal(1, n);
         Assert.True(On("MissionConfirm"));
-        H.Run(0.4f);
+        EngineHost.Run(0.4f);
         Assert.False(On("MissionConfirm"));
     }
 }

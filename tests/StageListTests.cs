@@ -25,7 +25,7 @@ public class StageListTests : World
     static GameObject Part(string parent, string child) { return Obj(parent).transform.FindChild(child).gameObject; }
     static bool Tab(int i, string child) { return Part("GroupTab" + i, child).activeSelf; }
     static string Txt(string name) { return Get<Text>(name).text; }
-    static bool En(string name) { return Get<Image>(name).enabled; }
+    static bool Enabled(string name) { return Get<Image>(name).enabled; }
     static string Pic(string stage, string child) { return Part(stage, child).GetComponent<Image>().sprite.name; }
     static string Last() { return EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 1]; }
 
@@ -123,8 +123,8 @@ public class StageListTests : World
         Assert.Equal("CLEAR THE STAGE", Txt("MissionTitle1"));
         Assert.Equal("USE 14 DOMINOES OR FEWER", Txt("MissionTitle2"));
         Assert.Equal("COLLECT 3 GEMS", Txt("MissionTitle3"));
-        Assert.True(En("MissionDominoIcon2") && En("MissionGemIcon3") && En("MissionCheck1") && En("MissionCheck3"));
-        Assert.False(En("MissionGemIcon1") || En("MissionDominoIcon1") || En("MissionGemIcon2") || En("MissionDominoIcon3") || En("MissionCheck2"));
+        Assert.True(Enabled("MissionDominoIcon2") && Enabled("MissionGemIcon3") && Enabled("MissionCheck1") && Enabled("MissionCheck3"));
+        Assert.False(Enabled("MissionGemIcon1") || Enabled("MissionDominoIcon1") || Enabled("MissionGemIcon2") || Enabled("MissionDominoIcon3") || Enabled("MissionCheck2"));
         Assert.Equal(Color.yellow, Get<Text>("MissionTitle1").color);
         Assert.Equal(Color.white, Get<Text>("MissionTitle2").color);
         Assert.True(On("MissionPanel") && On("PlayButton"));
