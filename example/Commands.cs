@@ -12,12 +12,12 @@ public static class Commands
 
     public static void Run(string line)
     {
-        string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return;
+        string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
         int scenes = EngineHost.LoadedScenes.Count;
         try
         {
-            Do(w);
+            Do(words);
             EngineHost.Run(StepSeconds);
         }
         catch (Exception e)
@@ -29,35 +29,35 @@ public static class Commands
             Console.WriteLine("Scene: " + EngineHost.LoadedScenes[i]);
     }
 
-    static void Do(string[] w)
+    static void Do(string[] words)
     {
-        string cmd = w[0].ToLowerInvariant();
+        string cmd = words[0].ToLowerInvariant();
         if (cmd == "show") { Show(); return; }
-        if (w.Length < 2) { Console.WriteLine("Usage: tap|doubletap NAME, key escape, wait SECONDS, hit|enter NAME OTHER, show"); return; }
+        if (words.Length < 2) { Console.WriteLine("Usage: tap|doubletap NAME, key escape, wait SECONDS, hit|enter NAME OTHER, show"); return; }
         switch (cmd)
         {
             case "wait":
                 float s;
-                if (float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) EngineHost.Run(s);
-                else Console.WriteLine("Not a number: " + w[1]);
+                if (float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) EngineHost.Run(s);
+                else Console.WriteLine("Not a number: " + words[1]);
                 return;
             case "key":
                 KeyCode key;
-                if (Enum.TryParse(w[1], true, out key)) EngineHost.PressKey(key);
-                else Console.WriteLine("Unknown key: " + w[1]);
+                if (Enum.TryParse(words[1], true, out key)) EngineHost.PressKey(key);
+                else Console.WriteLine("Unknown key: " + words[1]);
                 return;
         }
         if (cmd != "tap" && cmd != "doubletap" && cmd != "hit" && cmd != "enter") { Console.WriteLine("Unknown command: " + cmd); return; }
-        var go = Find(w[1]);
+        var go = Find(words[1]);
         if (go == null) return;
         if (cmd == "tap" || cmd == "doubletap")
         {
-            if (!go.activeInHierarchy) Console.WriteLine(w[1] + " is hidden");
+            if (!go.activeInHierarchy) Console.WriteLine(words[1] + " is hidden");
             else EngineHost.Tap(go, cmd == "tap" ? 1 : 2);
             return;
         }
-        if (w.Length < 3) { Console.WriteLine("Usage: " + cmd + " NAME OTHER"); return; }
-        var other = Find(w[2]);
+        if (words.Length < 3) { Console.WriteLine("Usage: " + cmd + " NAME OTHER"); return; }
+        var other = Find(words[2]);
         if (other == null) return;
         if (cmd == "hit") EngineHost.Hit(go, other);
         else EngineHost.Enter(go, other);
