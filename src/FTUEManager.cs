@@ -110,12 +110,12 @@ public class FTUEManager : SceneSingleton<FTUEManager> {
         {
             // Texts in the currently shown guide are refreshed and re-enabled before any stage
             // change is applied.
-            Text[] LTexts = _selectedFTUE.GetComponentsInChildren <Text>();
+            Text[] texts = _selectedFTUE.GetComponentsInChildren <Text>();
 
-            foreach (Text lText in LTexts)
+            foreach (Text text in texts)
             {
-                lText.FontTextureChanged();
-                lText.enabled = true;
+                text.FontTextureChanged();
+                text.enabled = true;
             }
         }
 

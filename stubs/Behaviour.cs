@@ -58,7 +58,7 @@ public class MonoBehaviour : Behaviour
             Debug.LogError("No coroutine runs on '" + name + "': its object is inactive.");
             return null;
         }
-        var c = new Coroutine { _owner = this, _e = routine };
+        var c = new Coroutine { _owner = this, _routine = routine };
         World.Routines.Add(c);
         World.Step(c);
         return c;
@@ -79,7 +79,7 @@ public sealed class WaitForEndOfFrame : YieldInstruction { }
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour _owner;
-    internal IEnumerator _e;
+    internal IEnumerator _routine;
     internal Coroutine _waiter, _child;
     internal int _mode, _frame;   // mode 0: next frame, 1: until a time, 2: end of frame
     internal double _until;
@@ -223,7 +223,7 @@ internal static class World
     {
         c._frame = Time.frameCount;
         bool more;
-        try { more = c._e.MoveNext(); }
+        try { more = c._routine.MoveNext(); }
         catch { End(c); throw; }
         if (!more)
         {
@@ -232,7 +232,7 @@ internal static class World
             if (w != null && !w._done) { w._child = null; Step(w); }
             return;
         }
-        var y = c._e.Current;
+        var y = c._routine.Current;
         c._mode = 0;
         if (y is WaitForSeconds) { c._mode = 1; c._until = Time._time + ((WaitForSeconds)y)._seconds; }
         else if (y is WaitForEndOfFrame) c._mode = 2;
